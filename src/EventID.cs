@@ -1,0 +1,5 @@
+public enum EventID
+{
+    Start,
+    Completed
+}
