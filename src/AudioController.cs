@@ -128,18 +128,20 @@ public class AudioController : ManualSingleton<AudioController>
     }
 
     /// <summary>
-    /// No snapshot transition happens here, unlike SwitchMusic. Only the native Play* methods
-    /// follow the new state.
+    /// Like SwitchMusic, this moves to the matching snapshot; the native Play* methods follow the
+    /// new state too.
     /// </summary>
     public void SwitchSfx()
     {
         _isSfxOn = !_isSfxOn;
         if(_isSfxOn)
         {
+            _sfxOn.TransitionTo(0.01f);
             IS_SFX_ON = _isSfxOn;
         }
         else
         {
+            _sfxOff.TransitionTo(0.01f);
             IS_SFX_ON = _isSfxOn;
         }
 

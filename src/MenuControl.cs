@@ -232,6 +232,6 @@ public class MenuControl : MonoBehaviour
 
 	public void Rate ()
 	{
-		AndroidModel.AdShowVideoAd ();
+		Application.OpenURL ("market://details?id=" + Application.identifier);
 	}
 }

@@ -23,6 +23,6 @@ public class RateUI : MonoBehaviour {
         // Sets the level 20 flag so that prompt does not appear later after rating at level 10.
         PlayerPrefs.SetInt("RatedLv20", 1);
         
-        AndroidModel.AdShowVideoAd();
+        Application.OpenURL("market://details?id=" + Application.identifier);
     }
 }

@@ -37,6 +37,7 @@ public class Routes : MonoBehaviour
     public void Place(int x, int y)
     {
 		LeanTween.cancel (_placeID);
+		LeanTween.cancel (_resetID);
 
 		// Cancelling the previous move keeps two tweens from fighting. DecreaseLayer then runs
 		// when the move finishes.
@@ -46,6 +47,7 @@ public class Routes : MonoBehaviour
     public void Reset()
     {
 		LeanTween.cancel (_resetID);
+		LeanTween.cancel (_placeID);
 
 		_resetID = LeanTween.move (gameObject, _startPos, 0.2f).setOnComplete (DecreaseLayer).id;
     }
@@ -54,9 +56,9 @@ public class Routes : MonoBehaviour
     {
         for (int i = 0; i < _sprites.Length; i++)
         {
-            // With three sprites, dragging gives orders 2, 3, 4 and rest gives 0, 1, 2, so a held
+            // With three sprites, dragging gives orders 3, 4, 5 and rest gives 0, 1, 2, so a held
             // piece draws over pieces at rest.
-            _sprites[i].sortingOrder = i + 2;
+            _sprites[i].sortingOrder = i + _sprites.Length;
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-ins for the Android device plug-ins: AndroidNativeAudio (a pool of loaded samples; play
-// prints the file played), Assets.SimpleAndroidNotifications (prints what is scheduled and when) and
-// AndroidModel (the Android bridge; prints what was asked).
+// prints the file played) and Assets.SimpleAndroidNotifications (prints what is scheduled and when).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,11 +23,6 @@ public static class AndroidNativeAudio
     {
         if (samples.TryGetValue(fileID, out var file)) Console.WriteLine("sound: " + file);
     }
-}
-
-public static class AndroidModel
-{
-    public static void AdShowVideoAd() => Console.WriteLine("android: AdShowVideoAd");
 }
 
 namespace Assets.SimpleAndroidNotifications

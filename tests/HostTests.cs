@@ -97,16 +97,19 @@ public class HostTests
     }
 
     [Fact]
-    public void TheRatingPromptComesAfterEasyTenAndGoesOnReturn()
+    public void RateOpensTheStorePageFromTheSettingsAndFromThePromptAfterEasyTen()
     {
         Play.Start(Saved(9));
+        Program.Run("settings");
+        Assert.Contains("open url: market://details?id=", Play.Printed(() => Program.Run("rate")));
+        Program.Run("back");
         Program.Run("play");
         Play.Drop(2, -3, 1, 1);
         Play.Drop(0, -3, 0, 0);
         Play.Drop(-2, -3, -2, 1);
         Program.Run("wait 3");
         Assert.Contains("rate prompt", Program.Run("next"));
-        Assert.Contains("android: AdShowVideoAd", Play.Printed(() => Program.Run("rate")));
+        Assert.Contains("open url: market://details?id=", Play.Printed(() => Program.Run("rate")));
         Assert.DoesNotContain("rate prompt", Program.Run("focus"));
         Assert.Equal(1, PlayerPrefs.GetInt("RatedLv20"));
     }

@@ -46,6 +46,15 @@ public class LevelTests
     }
 
     [Fact]
+    public void APlaceCancelsTheResetStillRunning()
+    {
+        StartSmall();
+        Piece(0).Reset();
+        Piece(0).Place(0, 2);
+        Assert.Contains("A at (0 2)", Program.Run("wait 0.5"));
+    }
+
+    [Fact]
     public void RemoveAndRestartFreeTheCells()
     {
         StartSmall();
