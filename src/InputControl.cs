@@ -69,7 +69,7 @@ public class InputControl : MonoBehaviour
             _current.transform.position = pos;
 
             // Runs every frame while the button is held.
-            ManualSingleton<Level>.Instance.Guile(_current);
+            ManualSingleton<Level>.Instance.Guide(_current);
         }
 
         if (Input.GetMouseButtonUp(0) && _current != null)

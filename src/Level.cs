@@ -73,17 +73,17 @@ public class Level : ManualSingleton<Level>
     /// <summary>
     /// The guide while a piece is dragged, at the piece's rounded position.
     /// </summary>
-    public virtual void Guile(Routes routes)
+    public virtual void Guide(Routes routes)
     {
         var position = routes.transform.position;
-        Guile(routes, Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y));
+        Guide(routes, Mathf.RoundToInt(position.x), Mathf.RoundToInt(position.y));
     }
 
     /// <summary>
     /// Takes the previous guide back from the cells not used, then paints the cells that routes
     /// would cover from (x, y) in its colour, faded.
     /// </summary>
-    protected void Guile(Routes routes, int x, int y)
+    protected void Guide(Routes routes, int x, int y)
     {
         foreach (var node in _guide)
         {

@@ -20,7 +20,7 @@ public class LevelTutorial : Level {
         _routes[2].SetActiveColor(false);
 
         _step1.SetActive(true);
-        Guile(_routes[0], (int)_posRoute1.x, (int)_posRoute1.y);
+        Guide(_routes[0], (int)_posRoute1.x, (int)_posRoute1.y);
     }
 
     public override void Place(Routes routes) {
@@ -36,7 +36,7 @@ public class LevelTutorial : Level {
 
             _step1.SetActive(false);
             _step2.SetActive(true);
-            Guile(_routes[1], (int)_posRoute2.x, (int)_posRoute2.y);
+            Guide(_routes[1], (int)_posRoute2.x, (int)_posRoute2.y);
             // Only a correct drop is passed to the base placement; any other drop puts the piece
             // back.
             base.Place(routes);
@@ -50,7 +50,7 @@ public class LevelTutorial : Level {
 
             _step2.SetActive(false);
             _step3.SetActive(true);
-            Guile(_routes[2], (int)_posRoute3.x, (int)_posRoute3.y);
+            Guide(_routes[2], (int)_posRoute3.x, (int)_posRoute3.y);
             base.Place(routes);
             ManualSingleton<Analytics>.Instance.CompleteTutorial(2);
         }
@@ -79,7 +79,7 @@ public class LevelTutorial : Level {
     /// <summary>
     /// Disables the single-argument hint so only the fixed tutorial hints appear.
     /// </summary>
-    public override void Guile(Routes routes) {
+    public override void Guide(Routes routes) {
         // Do nothing
     }
 }

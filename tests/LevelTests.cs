@@ -36,12 +36,12 @@ public class LevelTests
     {
         StartSmall();
         Piece(1).transform.position = new Vector3(0f, 1.2f);
-        ManualSingleton<Level>.Instance.Guile(Piece(1));
+        ManualSingleton<Level>.Instance.Guide(Piece(1));
         var screen = Program.Run("wait 0");
         Assert.Contains("   1  +     .", screen);
         Assert.Contains("   0  +  .  .", screen);
         Piece(1).transform.position = new Vector3(1f, 1f);
-        ManualSingleton<Level>.Instance.Guile(Piece(1));
+        ManualSingleton<Level>.Instance.Guide(Piece(1));
         Assert.DoesNotContain("+", Program.Run("wait 0"));
     }
 
