@@ -9,7 +9,7 @@ public class CameraControl : ManualSingleton<CameraControl>
     [SerializeField]
     private Transform _mask;
 
-    public void SetPotition(Vector3 pos)
+    public void SetPosition(Vector3 pos)
     {
         transform.localPosition = pos;
     }

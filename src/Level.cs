@@ -60,7 +60,7 @@ public class Level : ManualSingleton<Level>
             _routes[i].CacheNodes = new Node[0];
         }
 
-        ManualSingleton<CameraControl>.Instance.SetPotition(new Vector3((_minX + maxX) / 2f, (_minY + maxY) / 2f, -10f));
+        ManualSingleton<CameraControl>.Instance.SetPosition(new Vector3((_minX + maxX) / 2f, (_minY + maxY) / 2f, -10f));
         ManualSingleton<CameraControl>.Instance.SetView(Mathf.Max(lengthX, lengthY));
         StarCountdown();
     }

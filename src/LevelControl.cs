@@ -103,8 +103,8 @@ public class LevelControl : ManualSingleton<LevelControl> {
 
     }
 
-    public void PlayEffectPlace(Vector3 postion) {
-        _effectPlace.transform.position = postion;
+    public void PlayEffectPlace(Vector3 position) {
+        _effectPlace.transform.position = position;
         _effectPlace.Play();
     }
 

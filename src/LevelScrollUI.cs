@@ -39,8 +39,8 @@ public class LevelScrollUI : MonoBehaviour {
         _scroll.normalizedPosition = Vector2.up;
     }
 
-    public void MoveTo(Vector3 postion) {
-        var delta = (Vector2)_scroll.transform.InverseTransformPoint(_content.position) - (Vector2)_scroll.transform.InverseTransformPoint(postion);
+    public void MoveTo(Vector3 position) {
+        var delta = (Vector2)_scroll.transform.InverseTransformPoint(_content.position) - (Vector2)_scroll.transform.InverseTransformPoint(position);
         // Fixed offset in local units that leaves space above the title; only vertical movement is
         // kept.
         delta.y -= 354;
